@@ -27,7 +27,7 @@ public class BubbleShield : MonoBehaviour
     public void Go()
     {
         StartCoroutine(Delay());
-        StartCoroutine(Die_());
+        coroutine = StartCoroutine(Die_());
     }
 
     private IEnumerator Delay()
@@ -37,7 +37,7 @@ public class BubbleShield : MonoBehaviour
     }
 
     /// <summary>
-    /// Coroutine is never assigned here, so the expiry timer from Go is not stopped by this check.
+    /// Stops the expiry timer from Go, so the disappearing runs once.
     /// </summary>
     public void Die()
     {
