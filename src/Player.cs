@@ -119,6 +119,9 @@ public class Player : MonoBehaviour
 
     public void BurstToGame(string failSoundName)
     {
+        // A hit on a frozen bubble, in the menu or already burst, must not start the level again.
+        if (isFreezed) return;
+
         Burst(failSoundName);
 
         Beat.Instance.AddOnBeat(AfterBurst);
