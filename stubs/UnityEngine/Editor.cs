@@ -43,10 +43,7 @@ namespace UnityEditor
 
     public abstract class PropertyDrawer
     {
-        public virtual void OnGUI(Rect position, SerializedProperty property, GUIContent label)
-        {
-            EditorGUI.PropertyField(position, property, label);
-        }
+        public abstract void OnGUI(Rect position, SerializedProperty property, GUIContent label);
     }
 
     public class SerializedProperty
