@@ -42,18 +42,14 @@ namespace UnityEngine
 
     public class ParticleSystem : Component
     {
-        public bool isPlaying { get; private set; }
-
         public void Play()
         {
             Engine.Print($"particles {name} play");
-            isPlaying = true;
         }
 
         public void Stop()
         {
             Engine.Print($"particles {name} stop");
-            isPlaying = false;
         }
     }
 

@@ -62,7 +62,6 @@ namespace UnityEngine
             copy.activeSelf = true;
             copy.transform.parent = parent;
             copy.transform.position = position;
-            copy.transform.rotation = rotation;
             Engine.Print($"spawn {copy.name} {(Vector2)position}");
             Engine.AwakeAll(copy);
             return copy;
@@ -72,7 +71,6 @@ namespace UnityEngine
         {
             var copy = new GameObject(original.name) { tag = original.tag, activeSelf = original.activeSelf };
             copy.transform.position = original.transform.position;
-            copy.transform.rotation = original.transform.rotation;
             copies[original] = copy;
             copies[original.transform] = copy.transform;
             foreach (Component component in original.components)

@@ -68,8 +68,6 @@ namespace UnityEngine
 
     public struct ContactPoint2D
     {
-        public Collider2D collider { get; internal set; }
-
         public Collider2D otherCollider { get; internal set; }
     }
 
@@ -87,7 +85,7 @@ namespace UnityEngine
         /// <summary>
         /// Moves every body, then tests each pair of enabled colliders of which at least one
         /// object has a body: a trigger pair gets OnTriggerEnter2D as the overlap begins and
-        /// OnTriggerStay2D while it lasts, any other pair OnCollisionEnter2D as the contact begins.
+        /// OnTriggerStay2D while it lasts, any other pair OnCollisionEnter2D as the contact begins, whose contact's otherCollider is the receiver's own.
         /// </summary>
         internal static void Step()
         {
@@ -130,15 +128,15 @@ namespace UnityEngine
                 }
                 else if (begins)
                 {
-                    Engine.Send(a.gameObject, "OnCollisionEnter2D", Contact(a, b));
-                    Engine.Send(b.gameObject, "OnCollisionEnter2D", Contact(b, a));
+                    Engine.Send(a.gameObject, "OnCollisionEnter2D", Contact(a));
+                    Engine.Send(b.gameObject, "OnCollisionEnter2D", Contact(b));
                 }
             }
         }
 
-        private static Collision2D Contact(Collider2D own, Collider2D other)
+        private static Collision2D Contact(Collider2D own)
         {
-            return new Collision2D { contacts = new[] { new ContactPoint2D { otherCollider = own, collider = other } } };
+            return new Collision2D { contacts = new[] { new ContactPoint2D { otherCollider = own } } };
         }
 
         private static bool Overlap(Collider2D a, Collider2D b)

@@ -1,4 +1,4 @@
-// Stands in for Unity's Transform: world position and rotation, parent and children in order.
+// Stands in for Unity's Transform: world position, parent and children in order.
 using System.Collections;
 using System.Collections.Generic;
 
@@ -27,8 +27,6 @@ namespace UnityEngine
             }
         }
 
-        public Quaternion rotation { get; set; }
-
         /// <summary>
         /// Setting the parent keeps the world position.
         /// </summary>
@@ -42,8 +40,6 @@ namespace UnityEngine
                 value?.children.Add(this);
             }
         }
-
-        public int childCount => children.Count;
 
         public Transform GetChild(int index)
         {

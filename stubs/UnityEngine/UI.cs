@@ -32,16 +32,16 @@ namespace UnityEngine.EventSystems
     {
         public static EventSystem current { get; private set; }
 
-        public GameObject currentSelectedGameObject { get; private set; }
-
         private void Awake()
         {
             current = this;
         }
 
+        /// <summary>
+        /// Selection only steers keyboard navigation of the UI and its look, which are not here.
+        /// </summary>
         public void SetSelectedGameObject(GameObject selected)
         {
-            currentSelectedGameObject = selected;
         }
     }
 }
