@@ -65,7 +65,8 @@ public class BubbleShield : MonoBehaviour
 
         GetComponent<CircleCollider2D>().enabled = false;
 
-        Player.Instance.ActiveBubbleShield = null;
+        // A newer bubble may be active by now; only this bubble's own reference is cleared.
+        if (Player.Instance.ActiveBubbleShield == gameObject) Player.Instance.ActiveBubbleShield = null;
         Destroy(gameObject);
     }
 
@@ -75,7 +76,7 @@ public class BubbleShield : MonoBehaviour
     /// </summary>
     private void Break()
     {
-        Player.Instance.ActiveBubbleShield = null;
+        if (Player.Instance.ActiveBubbleShield == gameObject) Player.Instance.ActiveBubbleShield = null;
         GetComponent<CircleCollider2D>().enabled = false;
         BreakParticles.Play();
 
