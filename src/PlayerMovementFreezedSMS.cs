@@ -65,7 +65,7 @@ public class PlayerMovementFreezedSMS : PlayerMovementSMS
     {
     }
 
-    public override void OnCollisionEnterState(Collision collision)
+    public override void OnCollisionEnterState(Collision2D collision)
     {
     }
 

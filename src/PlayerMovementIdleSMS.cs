@@ -58,7 +58,7 @@ public class PlayerMovementIdleSMS : PlayerMovementSMS
     {
     }
 
-    public override void OnCollisionEnterState(Collision collision)
+    public override void OnCollisionEnterState(Collision2D collision)
     {
     }
 

@@ -63,9 +63,9 @@ public class PlayerMovementSM : MonoBehaviour
     }
 
     /// <summary>
-    /// This receives only 3D collisions, while the player uses a Rigidbody2D.
+    /// Hands the player's 2D collisions to the current state.
     /// </summary>
-    private void OnCollisionEnter(Collision collision)
+    private void OnCollisionEnter2D(Collision2D collision)
     {
         currentState.OnCollisionEnterState(collision);
     }

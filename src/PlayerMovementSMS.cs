@@ -37,7 +37,7 @@ public abstract class PlayerMovementSMS
 
     public abstract void InitializeSubState();
 
-    public abstract void OnCollisionEnterState(Collision collision);
+    public abstract void OnCollisionEnterState(Collision2D collision);
 
     //////////////////<
 

@@ -65,7 +65,7 @@ public class PlayerMovementWalkingSMS : PlayerMovementSMS
     {
     }
 
-    public override void OnCollisionEnterState(Collision collision)
+    public override void OnCollisionEnterState(Collision2D collision)
     {
     }
 

@@ -71,13 +71,6 @@ namespace UnityEngine
         public Collider2D otherCollider { get; internal set; }
     }
 
-    /// <summary>
-    /// A 3D collision; nothing here sends one.
-    /// </summary>
-    public class Collision
-    {
-    }
-
     internal static class Physics2D
     {
         internal static HashSet<(Collider2D, Collider2D)> contacts = new HashSet<(Collider2D, Collider2D)>();
