@@ -58,29 +58,23 @@ namespace UnityEngine
         public static Vector3 operator +(Vector3 a, Vector3 b) => new Vector3(a.x + b.x, a.y + b.y, a.z + b.z);
         public static Vector3 operator -(Vector3 a, Vector3 b) => new Vector3(a.x - b.x, a.y - b.y, a.z - b.z);
         public static Vector3 operator *(Vector3 a, float d) => new Vector3(a.x * d, a.y * d, a.z * d);
-        public static bool operator ==(Vector3 a, Vector3 b) => a.x == b.x && a.y == b.y && a.z == b.z;
-        public static bool operator !=(Vector3 a, Vector3 b) => !(a == b);
 
         public static Vector3 Lerp(Vector3 a, Vector3 b, float t)
         {
             return a + (b - a) * Math.Clamp(t, 0, 1);
         }
 
-        public override bool Equals(object other) => other is Vector3 v && this == v;
-        public override int GetHashCode() => HashCode.Combine(x, y, z);
         public override string ToString() => string.Format(CultureInfo.InvariantCulture, "({0:F2}, {1:F2}, {2:F2})", x, y, z);
     }
 
     /// <summary>
-    /// Keeps the Euler angles it was made from; nothing here turns a shape.
+    /// A rotation; nothing here turns a shape, so none is kept.
     /// </summary>
     public struct Quaternion
     {
-        public Vector3 eulerAngles;
-
         public static Quaternion Euler(Vector3 euler)
         {
-            return new Quaternion { eulerAngles = euler };
+            return default;
         }
     }
 }
