@@ -49,7 +49,7 @@ public class Border : MonoBehaviour
     /// </summary>
     private void OnCollisionEnter2D(Collision2D collision)
     {
-        Vector2 force = new Vector2(0f, 0f);
+        Vector2 force = Vector2.zero;
 
         foreach (ContactPoint2D p in collision.contacts)
         {

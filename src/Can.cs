@@ -78,7 +78,7 @@ public class Can : MonoBehaviour
 
         // Spawned 1.75 units above the can and parented to it; BubbleShield then pulls it toward
         // the player.
-        GameObject bubbleShield = Instantiate(BubbleShieldPrefab, CanObject.transform.position + new Vector3(0, 1.75f, 0), Quaternion.Euler(new Vector3(0, 0, 0)), transform);
+        GameObject bubbleShield = Instantiate(BubbleShieldPrefab, CanObject.transform.position + new Vector3(0, 1.75f, 0), Quaternion.Euler(Vector3.zero), transform);
         Player.Instance.ActiveBubbleShield = bubbleShield;
         bubbleShield.GetComponent<BubbleShield>().Go();
     }

@@ -71,7 +71,7 @@ public class PlayerMovementIdleSMS : PlayerMovementSMS
     /// </summary>
     private Vector2 SetMovementValues()
     {
-        Vector2 force = new Vector2(0, 0);
+        Vector2 force = Vector2.zero;
 
         context.PlayerMovement.currentForceSpeed = force;
 
