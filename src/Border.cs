@@ -104,12 +104,8 @@ public class Border : MonoBehaviour
         // Each border child must have a first child with an Animator.
         foreach (Transform child in BorderObjects)
         {
-            Transform o = child.GetChild(0);
-
-            Animator a = o.GetComponent<Animator>();
-
             // Plays on layer 1, so layer 0 animations such as B_Start keep running.
-            a.Play(name, 1);
+            child.GetChild(0).GetComponent<Animator>().Play(name, 1);
         }
 
         Particles.Stop();
@@ -121,11 +117,7 @@ public class Border : MonoBehaviour
 
         foreach (Transform child in BorderObjects)
         {
-            Transform o = child.GetChild(0);
-
-            Animator a = o.GetComponent<Animator>();
-
-            a.Play(name, 1);
+            child.GetChild(0).GetComponent<Animator>().Play(name, 1);
         }
 
         Particles.Play();
@@ -139,12 +131,8 @@ public class Border : MonoBehaviour
 
         foreach (Transform child in BorderObjects)
         {
-            Transform o = child.GetChild(0);
-
-            Animator a = o.GetComponent<Animator>();
-
             // Restarts from time 0, so repeated calls replay the animation from the start.
-            a.Play(name, 0, 0);
+            child.GetChild(0).GetComponent<Animator>().Play(name, 0, 0);
         }
     }
 

@@ -256,8 +256,7 @@ public class Level1_Piano : Instrument
     private void CreateProjectile(Vector3 position, Vector2 direction, float speed, Vector3 rotation, float ttl)
     {
         // position is in world space; Instantiate with a parent keeps the given world position.
-        var instantiate = Instantiate(ProjectilePrefab, position, Quaternion.Euler(rotation), transform);
-        var projectile = instantiate.GetComponent<Projectile>();
+        var projectile = Instantiate(ProjectilePrefab, position, Quaternion.Euler(rotation), transform).GetComponent<Projectile>();
         projectile.Go(direction, speed, ttl);
     }
 }

@@ -143,8 +143,7 @@ public class Level1_Violin : Instrument
 
     private void CreateProjectile(Vector3 position, Vector2 direction, float speed, Vector3 rotation, float ttl)
     {
-        var instantiate = Instantiate(ProjectilePrefab, position, Quaternion.Euler(rotation), transform);
-        var projectile = instantiate.GetComponent<Projectile>();
+        var projectile = Instantiate(ProjectilePrefab, position, Quaternion.Euler(rotation), transform).GetComponent<Projectile>();
         projectile.Go(direction, speed, ttl);
     }
 }

@@ -146,7 +146,7 @@ public class Menu : MonoBehaviour
 
     public void ToggleCheckpoints()
     {
-        ((Checkpoints.transform.parent.GetComponent<Button>())).OnDeselect(null);
+        Checkpoints.transform.parent.GetComponent<Button>().OnDeselect(null);
         EventSystem.current.SetSelectedGameObject(null);
         // The deselect above always runs, so the button loses focus even when the toggle itself is
         // refused.

@@ -110,9 +110,7 @@ public class Player : MonoBehaviour
         // Having no shield is fine; when one exists it must carry a BubbleShield component.
         if (ActiveBubbleShield == null) return;
 
-        var script = ActiveBubbleShield.GetComponent<BubbleShield>();
-
-        script.Die();
+        ActiveBubbleShield.GetComponent<BubbleShield>().Die();
     }
 
     // Burst
