@@ -367,7 +367,7 @@ public class Level1_Guitar : Instrument
     /// </summary>
     private void CreateProjectile(Vector3 position, Vector2 direction, float speed, Vector3 rotation, float ttl)
     {
-        var Projectile = Instantiate(ProjectilePrefab, position, Quaternion.Euler(rotation), transform).GetComponent<Projectile>();
-        Projectile.Go(direction, speed, ttl);
+        var projectile = Instantiate(ProjectilePrefab, position, Quaternion.Euler(rotation), transform).GetComponent<Projectile>();
+        projectile.Go(direction, speed, ttl);
     }
 }
